@@ -80,6 +80,8 @@ public class LinkView
         tag.tagType = TagType.CraftHead;
         tag.sid = sid;
         tag.playerType = _playerType;
+        // GrowHandle hid the head when this object last arrived.
+        imgHead.gameObject.SetActive(true);
         SetResStop();
         // Restores the height that the hide fade shrinks to zero, because the same object can be
         // set up again.
@@ -218,10 +220,11 @@ public class LinkView
 
     public void Break(bool needCheck=true, bool playAnim = true)
     {
+        bool wasGrowing = linkState == LinkState.Grow;
         // Setting None makes UpdateHandle run the hide fade on the following frames.
         linkState = LinkState.None;
         curHideTime = 0;
-        if (linkState == LinkState.Grow && needCheck)
+        if (wasGrowing && needCheck)
         {
             if (playerType == PlayerType.Blue)
             {

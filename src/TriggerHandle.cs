@@ -29,7 +29,7 @@ public class TriggerHandle : MonoBehaviour
         TagHandle currentTargetHandle = this.gameObject.GetComponent<TagHandle>();
         //钩头碰撞
         if (currentTargetHandle.tagType == TagType.HookHead &&
-            otherTargetHandle.tagType == TagType.Fish)
+            otherTargetHandle.tagType == TagType.Res)
         {
             // Only the hook's sid is sent for a resource hit, while a line hit sends both handles.
             Send.SendMsg(SendType.HookHeadHitRes, currentTargetHandle.sid, otherTargetHandle);
