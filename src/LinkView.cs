@@ -80,7 +80,7 @@ public class LinkView
         tag.tagType = TagType.CraftHead;
         tag.sid = sid;
         tag.playerType = _playerType;
-        // GrowHandle hid the head when this object last arrived.
+        // A reused line shows its head again: GrowHandle hides it on arrival.
         imgHead.gameObject.SetActive(true);
         SetResStop();
         // Restores the height that the hide fade shrinks to zero, because the same object can be
