@@ -65,7 +65,7 @@ namespace UnityEngine
             if (worldPositionStays)
             {
                 position = worldPosition;
-                right = new Vector3((float)Math.Cos(worldAngle * Math.PI / 180), (float)Math.Sin(worldAngle * Math.PI / 180));
+                localEulerAngles.z = worldAngle - (parent == null ? 0 : parent.WorldAngle());
                 Vector3 parentScale = parent == null ? new Vector3(1, 1, 1) : parent.WorldScale();
                 localScale = new Vector3(worldScale.x / parentScale.x, worldScale.y / parentScale.y, worldScale.z / parentScale.z);
             }
