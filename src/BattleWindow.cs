@@ -174,23 +174,11 @@ public class BattleWindow : BaseWindowWrapper<BattleWindow>
 
     void OnBlueClick()
     {
-        ShootHook(blueHook);
+        blueHook.Hook();
     }
 
     void OnRedClick()
     {
-        ShootHook(redHook);
-    }
-
-    /// <summary>
-    /// A swinging hook is made ready first; Hook() ignores a hook that is busy.
-    /// </summary>
-    void ShootHook(HookView hookView)
-    {
-        if (hookView.hookState == HookState.Rotate)
-        {
-            hookView.hookState = HookState.Idle;
-        }
-        hookView.Hook();
+        redHook.Hook();
     }
 }

@@ -257,8 +257,8 @@ public class HookView
     //钩子响应 开始射击
     public void Hook()
     {
-        // A shot starts only from Idle; other states ignore the call.
-        if(hookState != HookState.Idle)
+        // A shot starts only from a swing (Idle or Rotate); other states ignore the call.
+        if(hookState != HookState.Idle && hookState != HookState.Rotate)
         {
             return;
         }

@@ -96,7 +96,7 @@ public class LinkView
         boxCollider.size = rect.sizeDelta;
         // The x offset of half the width keeps the collider box along the visible line as it
         // grows.
-        boxCollider.offset = new Vector2(rect.sizeDelta.x / 2, rect.sizeDelta.y);
+        boxCollider.offset = new Vector2(rect.sizeDelta.x / 2, 0);
         // Every width change moves this side's hp display so it follows the head.
         if (playerType == PlayerType.Blue)
         {
@@ -164,7 +164,7 @@ public class LinkView
             if (deleteWhenEnd)
             {
                 // Ends the link with needCheck false and no break effect.
-                Break(true, false);
+                Break(false, false);
                 Send.SendMsg(SendType.LinkEnd, this, endNode, playerType);
             }
             else

@@ -159,6 +159,8 @@ public class GameTests
         Wait(2.4f);
         Assert.Equal(HookState.Rotate, hook.hookState);
         Assert.Equal(50, line.sizeDelta.x, 1);
+        Click("BattleWindow/btnBlue");
+        Assert.Equal(HookState.Shoot, hook.hookState);
     }
 
     [Fact]
