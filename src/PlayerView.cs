@@ -61,14 +61,14 @@ public class PlayerView:NodeView
                 // Either completion switches back to Idle.
                 TrackEntry textHappy = text.AnimationState.SetAnimation(0, "Happy", true);
                 textHappy.Complete += TextComplete;
-                Spine.TrackEntry happy = avatar.AnimationState.SetAnimation(0, "Happy", false);
+                TrackEntry happy = avatar.AnimationState.SetAnimation(0, "Happy", false);
                 happy.Complete += AnimComplete;
                 break;
             case AnimType.Angry:
                 text.gameObject.SetActive(true);
                 TrackEntry textAngry = text.AnimationState.SetAnimation(0, "Angry", true);
                 textAngry.Complete += TextComplete;
-                Spine.TrackEntry angry = avatar.AnimationState.SetAnimation(0, "Angry", false);
+                TrackEntry angry = avatar.AnimationState.SetAnimation(0, "Angry", false);
                 angry.Complete += AnimComplete;
                 break;
             case AnimType.Victory:
